@@ -32,6 +32,26 @@ public class GameData : MonoBehaviour
     }
 }
 [Serializable]
+public class StartGame
+{
+    public int gameplay;
+    public int gametime;
+    public string usercredit;
+    public List<string> jeetojokerhistory;
+    public List<string> jeetojokertime_history;
+    public List<int> jeetojokerbonus_history;
+    public List<string> funtargethistory;
+    public List<string> funtargettime_history;
+    public int tripple_gameplay;
+    public int tripple_gametime;
+    public string tripple_win_position;
+    public List<string> tripple_history_draw_time;
+    public List<int> tripple_doublebonus;
+    public List<int> tripple_history_tripples;
+    public List<int> tripple_history_doubles;
+    public List<int> tripple_history_singles;
+}
+[Serializable]
 public class UpdateTimer
 {
     public int seconds;

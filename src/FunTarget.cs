@@ -339,7 +339,7 @@ void Update()
     public void Bet_BTN()
     {
        
-        if (bet_sheet.Sum() > 0 && funtarget_SO.game_type == GameMode.SinglePlayer)
+        if (bet_sheet.Sum() > 0 && funtarget_SO.game_type == GameType.SinglePlayer)
         {
             block_panel.SetActive(true);
             PlaceBet(funtarget_SO, temp_balance.ToString(), bet_sheet);

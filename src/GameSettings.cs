@@ -42,3 +42,15 @@ public class GameSettings : ScriptableObject
         game_id = (int)game_Name;
     }
 }
+public enum Game
+{
+    TrippleChance = 1,
+    JeetoJoker = 14,
+    FunTarget = 23
+}
+public enum GameType
+{
+    LIVE,
+    SinglePlayer,
+    Jeeto_Joker
+}

@@ -457,7 +457,7 @@ public class JeetoJoker : GamePlayManager
 
     public void Bet_BTN()
     {
-        if (bet_sheet.Sum() > 0 && jeeto_SO.game_type == GameSettings.Game_type.Jeeto_Joker)
+        if (bet_sheet.Sum() > 0 && jeeto_SO.game_type == GameType.Jeeto_Joker)
         {
             block_panel.SetActive(true);
             PlaceBet(jeeto_SO, temp_balance.ToString(), bet_sheet);

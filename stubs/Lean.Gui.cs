@@ -1,0 +1,4 @@
+// Stand-in for the Lean GUI plug-in: src/ only names its namespace in a using line.
+namespace Lean.Gui
+{
+}
