@@ -37,6 +37,9 @@ namespace UnityEngine
             builders[address] = build;
         }
 
+        /// <summary>The objects of the scene and those kept across loads, prefabs left out.</summary>
+        public static IEnumerable<GameObject> SceneObjects => objects.Where(o => !o.destroyed && !o.IsAsset).ToList();
+
         public static string AddressOf(int index) => addresses[index];
 
         /// <summary>Replaces the scene with the one registered at that address, then wakes it.</summary>
