@@ -462,7 +462,10 @@ void Update()
 
     public virtual void ResetForNextDraw()
     {
+        current_balance = float.Parse(GameData.instance.drawGame.usercredit);
         funtarget_SO.balance = current_balance;
+        temp_balance = current_balance;
+        DisplayBalance(balance_txt, temp_balance);
         block_panel.SetActive(false);
         SetHistory(GameData.instance.drawGame.funtargethistory, GameData.instance.drawGame.funtargethistory_time, history_object);
         SetWheel(GameData.instance.drawGame.funtargethistory, GameData.instance.drawGame.funtargethistory_bonus);
@@ -532,7 +535,7 @@ void Update()
     }
     public void RePrint()
     {
-
+        Reprint_Info(funtarget_SO);
     }
 
     public void Cancel()

@@ -107,7 +107,7 @@ public class GameInfoManager : Game_Api
                 info_panels[i].SetActive(false);
             }
         }
-        // Tab 0 shows only the start date, tab 2 hides both, and tabs 1 and 4 show both. An index
+        // Tab 0 shows only the start date, tab 2 hides both, and tabs 1, 3 and 4 show both. An index
         // outside 0 to 4 turns every tab off and leaves the date fields as they were.
         switch(index)
         {
@@ -125,7 +125,7 @@ public class GameInfoManager : Game_Api
                 break;
             case 3:
                 start_date.gameObject.SetActive(true);
-                start_date.gameObject.SetActive(true);
+                to_date.gameObject.SetActive(true);
                 break;
             case 4:
                 start_date.gameObject.SetActive(true);
@@ -287,9 +287,13 @@ public class GameInfoManager : Game_Api
     }
     #endregion
     #region Reprint
-    public void Reprint_Info()
+    public void Reprint_Info(GameSettings gamedata)
     {
-       
+        WWWForm form = new WWWForm();
+        form.AddField("api_token", gamedata.api_token);
+        form.AddField("game_id", gamedata.game_id);
+        form.AddField("unique_id", selectedTicket);
+        StartCoroutine(Reprint_Ticket(gamedata, form));
     }
     #endregion
     #region Claim

@@ -48,7 +48,7 @@ public class GamePlayManager : UImanager
         form.AddField("dev", gamedata.dev);
         form.AddField("print_stat", gamedata.auto_claim);
         form.AddField("house", 0);
-        form.AddField("game_play", GameData.instance.startGame.gameplay);
+        form.AddField("game_play", gamedata.game_play);
         form.AddField("bet_values", ListToJson(list));
         StartCoroutine(PlayBet(gamedata, form));
     }
@@ -62,7 +62,7 @@ public class GamePlayManager : UImanager
         form.AddField("dev", gamedata.dev);
         form.AddField("print_stat", gamedata.auto_claim);
         form.AddField("house", 0);
-        form.AddField("game_play", GameData.instance.startGame.tripple_gameplay);
+        form.AddField("game_play", gamedata.game_play);
         form.AddField("bet_single", ListToJson(betvalues.singleBet, true));
         form.AddField("bet_double", ListToJson(betvalues.doubleBet, true));
         form.AddField("bet_tripple0", ListToJson(betvalues.bet0, true));

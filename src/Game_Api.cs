@@ -368,6 +368,38 @@ public class Game_Api : MonoBehaviour
             }
         }
     }
+    public IEnumerator Reprint_Ticket(GameSettings gamedata, WWWForm form)
+    {
+        UnityWebRequest www = UnityWebRequest.Post(gamedata.all_url.reprint_url, form);
+        {
+            yield return www.SendWebRequest();
+            if (www.error != null)
+            {
+                Debug.Log(www.error);
+            }
+            else
+            {
+                //Stroing the responce in to the class variable
+                if (www.result == UnityWebRequest.Result.Success)
+                {
+                    Debug.Log(www.downloadHandler.text);
+                    GameData.instance.printdetails = JsonUtility.FromJson<PrintDetails>(www.downloadHandler.text);
+                    PrintDetails details = GameData.instance.printdetails;
+                    if (details.status)
+                    {
+                        string ticket = "For Amusement Only" + "\n" +
+                                        "Agent : " + "\n" + UserData.instance.userdata.username + "\n" +
+                                        "Game ID : " + "\n" + gamedata.game_id + "\n" +
+                                        "Draw Time : " + "\n" + details.drawtime + "\n" +
+                                        "Ticket ID : " + "\n" + details.unique_id + "\n" +
+                                        "Ticket Time : " + "\n" + details.bettime + "\n" +
+                                        "Total Point : " + "\n" + details.totalbet;
+                        StartCoroutine(TicketManager.instance.PrintTicket(ticket, details.unique_id, gamedata.print_stat));
+                    }
+                }
+            }
+        }
+    }
     public IEnumerator UpdateUserBalance(GameSettings gamedata)
     {
         WWWForm form = new WWWForm();

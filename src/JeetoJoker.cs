@@ -674,7 +674,7 @@ public class JeetoJoker : GamePlayManager
 
     public void RePrint()
     {
-
+        Reprint_Info(jeeto_SO);
     }
 
     public void Cancel()

@@ -21,6 +21,7 @@ public class SalesReportItem : MonoBehaviour
         // Calling ToString on a null namee throws, so a report without a name breaks the row.
         namee.text = item.namee.ToString();
         play.text = item.play.ToString();
+        win.text = item.win.ToString();
         claim.text = item.claim.ToString();
         unclaim.text = item.unclaim.ToString();
         end.text = item.end.ToString();

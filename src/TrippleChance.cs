@@ -1005,6 +1005,7 @@ public class TrippleChance : GamePlayManager {
     }
 
     public void RePrint() {
+        Reprint_Info(tripple_SO);
     }
 
     public void Cancel() {
