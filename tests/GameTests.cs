@@ -8,7 +8,7 @@ using Xunit;
 public class GameTests
 {
     /// <summary>Each game's scene, class and a sheet of 100 or 120 points that wins whatever is drawn.</summary>
-    static (string scene, string cls, string[] sheet) Of(string asset)
+    public static (string scene, string cls, string[] sheet) Of(string asset)
     {
         switch (asset)
         {

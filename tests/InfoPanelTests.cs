@@ -100,15 +100,21 @@ public class InfoPanelTests
         }
     }
 
-    [Fact]
-    public void ReprintMakesTheSelectedTicketAgain()
+    [Theory]
+    [InlineData("TrippleChance")]
+    [InlineData("JeetoJoker")]
+    [InlineData("FunTarget")]
+    public void ReprintMakesTheSelectedTicketAgain(string asset)
     {
         using (var h = new Harness())
         {
-            OpenWithTicket(h);
+            var (scene, cls, sheet) = GameTests.Of(asset);
+            h.Open<GamePlayManager>(asset, scene);
+            h.Run(sheet);
+            h.Run("call " + cls + ".Bet_BTN", "wait 0.1");
             string pdf = Path.Combine(Application.temporaryCachePath, "Ticket_" + GameData.instance.placeBet.unique_id + ".pdf");
             File.Delete(pdf);
-            h.Run("call JeetoJoker.InfoPanel", "call JeetoJoker.ViewGameHistory", "wait 0.1", "click HistoryRow", "call JeetoJoker.RePrint", "wait 0.1");
+            h.Run("call " + cls + ".InfoPanel", "call " + cls + ".ViewGameHistory", "wait 0.1", "click HistoryRow", "call " + cls + ".RePrint", "wait 0.1");
             Assert.NotNull(GameData.instance.printdetails.copytime);
             Assert.True(File.Exists(pdf));
         }
