@@ -107,16 +107,17 @@ namespace UnityEngine
             for (float t = 0; t < seconds - 0.0001f; t += FixedStep) Step(FixedStep);
         }
 
-        /// <summary>Runs frames in real time until stop says so or the program quits.</summary>
+        /// <summary>Runs frames in real time until stop, asked after each frame, says so or the program quits.</summary>
         public static void Run(Func<bool> stop)
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
             double last = 0;
-            while (!QuitRequested && !stop())
+            while (!QuitRequested)
             {
                 double now = clock.Elapsed.TotalSeconds;
                 Step((float)(now - last));
                 last = now;
+                if (stop()) return;
                 Thread.Sleep(10);
             }
         }
