@@ -35,7 +35,7 @@ public class GameHistoryItems : MonoBehaviour
     public void OnItemClick()
     {
         // The ticket_id label holds the row's game_id string. Stored as selectedTicket, it becomes
-        // the unique_id sent by the claim, cancel and details requests. FindObjectOfType takes the
+        // the unique_id sent by the claim, cancel, details and reprint requests. FindObjectOfType takes the
         // first active GameInfoManager it finds.
         FindObjectOfType<GameInfoManager>().selectedTicket = ticket_id.text;
         Debug.Log("item is "+ ticket_id.text);

@@ -3,7 +3,7 @@
  * calendars fill the from and to dates. Each request method packs the token, game id, dates or
  * selected ticket into a form and starts the matching coroutine. The Populate methods clear the
  * shared parent list and rebuild it from the replies held in GameData. selectedTicket is set by
- * clicking a history row and is sent as unique_id by claim, cancel and details.
+ * clicking a history row and is sent as unique_id by claim, cancel, details and reprint.
  */
 using System;
 using TMPro;

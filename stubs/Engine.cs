@@ -26,7 +26,7 @@ namespace UnityEngine
         static float fixedTime;
 
         public static string SceneName { get; private set; }
-        public static int Frame { get; private set; }
+        internal static int Frame { get; private set; }
         public static bool QuitRequested { get; internal set; }
         /// <summary>Stepped runs: each frame first waits for the web requests under way.</summary>
         public static bool SettleRequests { get; set; }

@@ -14,8 +14,6 @@ namespace UnityEngine
         string objectName;
         public virtual string name { get => objectName; set => objectName = value; }
 
-        public override string ToString() => name + " (" + GetType().Name + ")";
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             var source = original is Component c ? c.gameObject : original as GameObject;
@@ -81,7 +79,6 @@ namespace UnityEngine
         bool active = true;
         public string tag = "Untagged";
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject(string name = "New Game Object")
         {

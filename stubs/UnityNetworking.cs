@@ -31,7 +31,7 @@ namespace UnityEngine.Networking
         public override bool isDone => task.IsCompleted;
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
@@ -82,7 +82,5 @@ namespace UnityEngine.Networking
             lock (underWay) { tasks = underWay.ToArray(); underWay.Clear(); }
             Task.WaitAll(tasks);
         }
-
-        public void Dispose() { }
     }
 }
