@@ -8,7 +8,6 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using TMPro;
 using UnityEngine;

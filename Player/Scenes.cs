@@ -202,7 +202,7 @@ public static class Scenes
 
     static void BuildJeeto()
     {
-        var canvas = Obj("JeetoCanvas", null, false).transform;
+        var canvas = Obj("JeetoCanvas").transform;
         var jj = Add<JeetoJoker>("JeetoJoker", canvas);
         jj.jeeto_SO = Games["JeetoJoker"];
         var info = Common(jj, canvas, out jj.info_panel);
@@ -248,12 +248,11 @@ public static class Scenes
         Buttons(info, ("ViewHistory", jj.ViewGameHistory), ("ViewUnclaimed", jj.ViewUnclaimed), ("ViewResult", jj.ViewGameResult),
             ("ViewReport", jj.ViewReport), ("Claim", jj.Claim), ("ManualClaim", jj.ManualClaim), ("AllClaim", jj.AllClaim),
             ("Cancel", jj.Cancel), ("Details", jj.Details), ("RePrint", jj.RePrint));
-        canvas.gameObject.SetActive(true);
     }
 
     static void BuildFun()
     {
-        var canvas = Obj("FunCanvas", null, false).transform;
+        var canvas = Obj("FunCanvas").transform;
         var ft = Add<FunTarget>("FunTarget", canvas);
         ft.funtarget_SO = Games["FunTarget"];
         var info = Common(ft, canvas, out ft.info_panel);
@@ -288,7 +287,6 @@ public static class Scenes
         Buttons(info, ("ViewHistory", ft.ViewGameHistory), ("ViewUnclaimed", ft.ViewUnclaimed), ("ViewResult", ft.ViewGameResult),
             ("ViewReport", ft.ViewReport), ("Claim", ft.Claim), ("ManualClaim", ft.ManualClaim), ("AllClaim", ft.AllClaim),
             ("Cancel", ft.Cancel), ("Details", ft.Details), ("RePrint", ft.RePrint));
-        canvas.gameObject.SetActive(true);
     }
 
     /// <summary>A bet button of Tripple Chance: the chip under it shows the number and the amount.</summary>
@@ -304,7 +302,7 @@ public static class Scenes
 
     static void BuildTripple()
     {
-        var canvas = Obj("TrippleCanvas", null, false).transform;
+        var canvas = Obj("TrippleCanvas").transform;
         var tc = Add<TrippleChance>("TrippleChance", canvas);
         tc.tripple_SO = Games["TrippleChance"];
         var info = Common(tc, canvas, out tc.info_panel);
@@ -359,6 +357,5 @@ public static class Scenes
         Buttons(info, ("ViewHistory", tc.ViewGameHistory), ("ViewUnclaimed", tc.ViewUnclaimed), ("ViewResult", tc.ViewGameResult),
             ("ViewReport", tc.ViewReport), ("Claim", tc.Claim), ("ManualClaim", tc.ManualClaim), ("AllClaim", tc.AllClaim),
             ("Cancel", tc.Cancel), ("Details", tc.Details), ("RePrint", tc.RePrint));
-        canvas.gameObject.SetActive(true);
     }
 }

@@ -22,7 +22,7 @@ public class GameTests
 
     static void Set(object game, string field, object value) => game.GetType().GetField(field).SetValue(game, value);
 
-    static string Ticket(Harness h) => GameData.instance.placeBet.unique_id;
+    static string Ticket => GameData.instance.placeBet.unique_id;
 
     [Fact]
     public void JeetoJokerSheetTakesChipsGroupsAndRightClicks()
@@ -111,9 +111,9 @@ public class GameTests
             int total = int.Parse(h.Text("Play"));
             h.Run("call " + cls + ".Bet_BTN", "wait 0.1");
             Assert.True(GameData.instance.placeBet.status);
-            Assert.Contains(Ticket(h), h.Text("Notification"));
+            Assert.Contains(Ticket, h.Text("Notification"));
             Assert.Equal((5000 - total).ToString(), h.Text("Balance"));
-            Assert.True(File.Exists(Path.Combine(Application.temporaryCachePath, "Ticket_" + Ticket(h) + ".pdf")));
+            Assert.True(File.Exists(Path.Combine(Application.temporaryCachePath, "Ticket_" + Ticket + ".pdf")));
             Assert.NotNull(GameData.instance.gameTime);
             if (asset != "TrippleChance")
             {
