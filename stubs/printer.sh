@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Stand-in for the ticket printer, a device: Debian's CUPS with its virtual PDF printer as the default
 # queue, so that what the game prints comes out as a PDF in ~/PDF. Installs what is missing, starts
-# cupsd when it isn't running and adds the queue.
+# cupsd when it doesn't answer and adds the queue.
 set -eu
 need=""
 command -v cupsd >/dev/null || need="$need cups"
@@ -9,10 +9,11 @@ command -v cupsd >/dev/null || need="$need cups"
 if [ -n "$need" ]; then
   apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null
 fi
-if ! pgrep -x cupsd >/dev/null; then
+running() { lpstat -r 2>/dev/null | grep -q "scheduler is running"; }
+if ! running; then
   mkdir -p /run/cups
   cupsd
-  for i in $(seq 1 50); do lpstat -r 2>/dev/null | grep -q "is running" && break; sleep 0.2; done
+  for i in $(seq 1 50); do running && break; sleep 0.2; done
 fi
 lpadmin -p TicketPrinter -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
 lpadmin -d TicketPrinter
