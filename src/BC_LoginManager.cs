@@ -6,6 +6,7 @@ using UnityEngine.Networking;
 using TMPro;
 using System.Text;
 using System;
+using System.Security.Cryptography;
 
 public class BC_LoginManager : Game_Api
 {
@@ -60,11 +61,25 @@ public class BC_LoginManager : Game_Api
     {
         if (PlayerPrefs.HasKey(username_Key) && PlayerPrefs.HasKey(password_Key))
         {
-            bitcoiUi.DisplayUser(PlayerPrefs.GetString(username_Key), PlayerPrefs.GetString(password_Key));
+            bitcoiUi.DisplayUser(PlayerPrefs.GetString(username_Key), SavedPassword());
         }
         else if (PlayerPrefs.HasKey(username_Key))
         {
             bitcoiUi.DisplayUser(PlayerPrefs.GetString(username_Key));
+        }
+    }
+
+    // The password is kept encrypted for this user of the device; one saved in plain text before is read as it is.
+    string SavedPassword()
+    {
+        string saved = PlayerPrefs.GetString(password_Key);
+        try
+        {
+            return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(saved), null, DataProtectionScope.CurrentUser));
+        }
+        catch
+        {
+            return saved;
         }
     }
 
@@ -82,7 +97,7 @@ public class BC_LoginManager : Game_Api
         if (rememberCheck.isOn)
         {
             PlayerPrefs.SetString(username_Key, uname);
-            PlayerPrefs.SetString(password_Key, pword);
+            PlayerPrefs.SetString(password_Key, Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(pword), null, DataProtectionScope.CurrentUser)));
         }
         else
         {

@@ -432,6 +432,7 @@ public class TrippleChance : GamePlayManager {
     }
 
     public void DoubleRowSelection(int rownumber) {
+        if(selected_coin*10 > temp_balance) return;
         Debug.Log("Double Row Clicked");
         for (int i = rownumber; i < rownumber + 10; i++) {
             bet_double[i] += selected_coin;
@@ -441,6 +442,7 @@ public class TrippleChance : GamePlayManager {
     }
 
     public void DoubleColumnSelection(int columnnumber) {
+        if(selected_coin*10 > temp_balance) return;
         for (int i = 0; i < 10; i++) {
             bet_double[columnnumber] += selected_coin;
             columnnumber += 10;
@@ -450,6 +452,7 @@ public class TrippleChance : GamePlayManager {
     }
 
     public void TrippleRowSelection(int rownumber) {
+        if(selected_coin*10 > temp_balance) return;
         switch (current_tpanel) {
             case 0:
                 for (int i = rownumber; i < rownumber + 10; i++) {
@@ -516,6 +519,7 @@ public class TrippleChance : GamePlayManager {
     }
 
     public void TrippleColumnSelection(int columnnumber) {
+        if(selected_coin*10 > temp_balance) return;
         int i = 0;
         switch (current_tpanel) {
             case 0:

@@ -91,6 +91,10 @@ public class GameTests
             Assert.Equal(5, tc.bet_7.Count(b => b == 5));
             h.Run("call TrippleChance.Clear_BTN");
             Assert.Equal("5000", h.Text("Balance"));
+            h.Run("call TrippleChance.OnCoinClick 1000", "call TrippleChance.TrippleRowSelection 30", "call TrippleChance.TrippleColumnSelection 4",
+                "call TrippleChance.DoubleRowSelection 10", "call TrippleChance.DoubleColumnSelection 0");
+            Assert.Equal(0, tc.bet_7.Sum() + tc.bet_double.Sum());
+            Assert.Equal("5000", h.Text("Balance"));
         }
     }
 

@@ -47,7 +47,9 @@ public class LoginLobbyTests
             Engine.Step(0.02f);
             Assert.Equal("agent1", Commands.Find("Username").GetComponent<TMPro.TMP_InputField>().text);
             Assert.Equal(password, Commands.Find("Password").GetComponent<TMPro.TMP_InputField>().text);
-            Assert.Contains("Device ID", File.ReadAllText(Path.Combine(h.Folder, "PlayerPrefs.json")));
+            string prefs = File.ReadAllText(Path.Combine(h.Folder, "PlayerPrefs.json"));
+            Assert.Contains("Device ID", prefs);
+            Assert.DoesNotContain("secret1", prefs);
         }
     }
 
