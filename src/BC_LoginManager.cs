@@ -28,7 +28,10 @@ public class BC_LoginManager : Game_Api
         {
             device_id = PlayerPrefs.GetString(id_key);
         }
-        device_id = GetDeviceID();
+        else
+        {
+            device_id = GetDeviceID();
+        }
 
         AutofillData();
     }

@@ -384,6 +384,7 @@ void Update()
         RepeatBet(repeat_sheet, bet_sheet);       
         temp_balance = GetBalance(temp_balance, bet_sheet);
         DisplayBet(slots, bet_sheet);
+        OnUIPlayWin();
         DisplayBalance(balance_txt, temp_balance);
     }
 
@@ -560,7 +561,7 @@ void Update()
         string tdy = "Total Point : ";
         string totalAmt = GameData.instance.placeBet.totalbet;
 
-        return cmpgeid + "\n"+agentname + ": " + agenntnm + "\n" + gameid + ": " + gameidnm + "\n" + drawtime + "\n" + drwtm + "\n" + ticketid + ": " + tcktidnm + "\n" + tickettime + "\n" + ticketTime  + "\n" + tdy + ": " + totalAmt;
+        return cmpgeid + "\n"+agentname + agenntnm + "\n" + gameid + gameidnm + "\n" + drawtime + "\n" + drwtm + "\n" + ticketid + tcktidnm + "\n" + tickettime + "\n" + ticketTime  + "\n" + tdy + totalAmt;
     }
 
 }

@@ -476,6 +476,7 @@ public class JeetoJoker : GamePlayManager
         RepeatBet(repeat_sheet, bet_sheet);
         temp_balance = GetBalance(temp_balance, bet_sheet);
         DisplayBet(slots, bet_sheet);
+        OnUIPlayWin();
         DisplayBalance(balance_txt, temp_balance);
     }
     public void Double_BTN()

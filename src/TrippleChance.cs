@@ -1033,13 +1033,13 @@ public class TrippleChance : GamePlayManager {
         string total_point = GameData.instance.placeBet.tripple_totalbet;
 
         return game + "\n" + 
-        agent_string + ": " + agent + "\n" + 
-        game_id_string + ": " + game_id + "\n" + 
+        agent_string + agent + "\n" + 
+        game_id_string + game_id + "\n" + 
         draw_time_string + "\n" +  
         draw_time + "\n" + 
-        ticket_id_string + ": " + ticket_id + "\n" + 
+        ticket_id_string + ticket_id + "\n" + 
         ticket_time_string + "\n" + 
         ticket_time + "\n" + 
-        total_point_string + ": " + total_point;
+        total_point_string + total_point;
     }
 }

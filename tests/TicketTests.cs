@@ -54,7 +54,7 @@ public class TicketTests
             string pdf = Path.Combine(folder, "Ticket_" + id + ".pdf");
             Assert.True(File.Exists(pdf));
             string text = Tool("pdftotext", "-layout \"" + pdf + "\" -");
-            foreach (var line in new[] { "BITCOIN", "For Amusement Only", "Agent One", "Game ID : : 23", "Ticket ID : : " + id, "Total Point : : 10", "Id: " + id })
+            foreach (var line in new[] { "BITCOIN", "For Amusement Only", "Agent One", "Game ID : 23", "Ticket ID : " + id, "Total Point : 10", "Id: " + id })
                 Assert.Contains(line, text);
             Assert.Equal(id, Barcode(pdf));
         }
