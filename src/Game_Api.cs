@@ -10,8 +10,7 @@ public class Game_Api : MonoBehaviour
 {
     public IEnumerator SendRequest(string url, WWWForm form)
     {
-        UnityWebRequest www = new UnityWebRequest();
-        www = UnityWebRequest.Post(url, form);
+        UnityWebRequest www = UnityWebRequest.Post(url, form);
         {
             //validation of user login with username and password 
             yield return www.SendWebRequest();
@@ -47,8 +46,7 @@ public class Game_Api : MonoBehaviour
     }
     public IEnumerator StartGame(GameSettings gameinfo, WWWForm form)
     {
-        UnityWebRequest www = new UnityWebRequest();
-        www = UnityWebRequest.Post(gameinfo.all_url.startGame_url, form);
+        UnityWebRequest www = UnityWebRequest.Post(gameinfo.all_url.startGame_url, form);
         {
             yield return www.SendWebRequest();
             if (www.error != null)
@@ -90,8 +88,7 @@ public class Game_Api : MonoBehaviour
     }
     public IEnumerator PlayBet(GameSettings gamedata, WWWForm form)
     {
-        UnityWebRequest www = new UnityWebRequest();
-        www = UnityWebRequest.Post(gamedata.all_url.placeBet_url, form);
+        UnityWebRequest www = UnityWebRequest.Post(gamedata.all_url.placeBet_url, form);
         {
             yield return www.SendWebRequest();
             if (www.error != null)
@@ -172,8 +169,7 @@ public class Game_Api : MonoBehaviour
     }
     public IEnumerator Darw_Bet(GameSettings gamedata, WWWForm form)
     {
-        UnityWebRequest www = new UnityWebRequest();
-        www = UnityWebRequest.Post(gamedata.all_url.drawBet_url, form);
+        UnityWebRequest www = UnityWebRequest.Post(gamedata.all_url.drawBet_url, form);
         {
             yield return www.SendWebRequest();
             if (www.error != null)
@@ -208,8 +204,7 @@ public class Game_Api : MonoBehaviour
     }
     public IEnumerator Game_History(GameSettings gamedata, WWWForm form)
     {
-        UnityWebRequest www = new UnityWebRequest();
-        www = UnityWebRequest.Post(gamedata.all_url.gameSummary_url, form);
+        UnityWebRequest www = UnityWebRequest.Post(gamedata.all_url.gameSummary_url, form);
         {
             yield return www.SendWebRequest();
             if (www.error != null)
@@ -231,8 +226,7 @@ public class Game_Api : MonoBehaviour
     }
     public IEnumerator Unclaimed_Ticket(GameSettings gamedata, WWWForm form)
     {
-        UnityWebRequest www = new UnityWebRequest();
-        www = UnityWebRequest.Post(gamedata.all_url.gameSummary_url, form);
+        UnityWebRequest www = UnityWebRequest.Post(gamedata.all_url.gameSummary_url, form);
         {
             yield return www.SendWebRequest();
             if (www.error != null)
@@ -254,8 +248,7 @@ public class Game_Api : MonoBehaviour
     }
     public IEnumerator Game_Result(GameSettings gamedata, WWWForm form)
     {
-        UnityWebRequest www = new UnityWebRequest();
-        www = UnityWebRequest.Post(gamedata.all_url.gameresult_url, form);
+        UnityWebRequest www = UnityWebRequest.Post(gamedata.all_url.gameresult_url, form);
         {
             yield return www.SendWebRequest();
             if (www.error != null)
@@ -273,8 +266,7 @@ public class Game_Api : MonoBehaviour
     }
     public IEnumerator Sales_Report(GameSettings gamedata, WWWForm form)
     {
-        UnityWebRequest www = new UnityWebRequest();
-        www = UnityWebRequest.Post(gamedata.all_url.gamereport_url, form);
+        UnityWebRequest www = UnityWebRequest.Post(gamedata.all_url.gamereport_url, form);
         {
             yield return www.SendWebRequest();
             if (www.error != null)
@@ -292,8 +284,7 @@ public class Game_Api : MonoBehaviour
     }
     public IEnumerator All_Claim(GameSettings gamedata, WWWForm form)
     {
-        UnityWebRequest www = new UnityWebRequest();
-        www = UnityWebRequest.Post(gamedata.all_url.allClaim_url, form);
+        UnityWebRequest www = UnityWebRequest.Post(gamedata.all_url.allClaim_url, form);
         {
             yield return www.SendWebRequest();
             if (www.error != null)
@@ -309,8 +300,7 @@ public class Game_Api : MonoBehaviour
     }
     public IEnumerator Claim_Bet(GameSettings gamedata, WWWForm form)
     {
-        UnityWebRequest www = new UnityWebRequest();
-        www = UnityWebRequest.Post(gamedata.all_url.claimBet_url, form);
+        UnityWebRequest www = UnityWebRequest.Post(gamedata.all_url.claimBet_url, form);
         {
             yield return www.SendWebRequest();
             if (www.error != null)
@@ -329,8 +319,7 @@ public class Game_Api : MonoBehaviour
     }
     public IEnumerator Delete_Bet(GameSettings gamedata, WWWForm form)
     {
-        UnityWebRequest www = new UnityWebRequest();
-        www = UnityWebRequest.Post(gamedata.all_url.deletebet_url, form);
+        UnityWebRequest www = UnityWebRequest.Post(gamedata.all_url.deletebet_url, form);
         {
             yield return www.SendWebRequest();
             if (www.error != null)
@@ -349,8 +338,7 @@ public class Game_Api : MonoBehaviour
     }
     public IEnumerator Get_Details(GameSettings gamedata, WWWForm form)
     {
-        UnityWebRequest www = new UnityWebRequest();
-        www = UnityWebRequest.Post(gamedata.all_url.betdetails_url, form);
+        UnityWebRequest www = UnityWebRequest.Post(gamedata.all_url.betdetails_url, form);
         {
             yield return www.SendWebRequest();
             if (www.error != null)
@@ -439,8 +427,7 @@ public class Game_Api : MonoBehaviour
     }
     public IEnumerator UpdateTimer(GameSettings gamedata, WWWForm form)
     {
-        UnityWebRequest www = new UnityWebRequest();
-        www = UnityWebRequest.Post(gamedata.all_url.updateTimer_url, form);
+        UnityWebRequest www = UnityWebRequest.Post(gamedata.all_url.updateTimer_url, form);
         {
             yield return www.SendWebRequest();
             if (www.error != null)
