@@ -83,7 +83,7 @@ public class GamePlayManager : UImanager
         WWWForm form = new WWWForm();
         form.AddField("game_id", gamedata.game_id);
         form.AddField("api_token", gamedata.api_token);
-        StartCoroutine(Darw_Bet(gamedata, form));
+        StartCoroutine(Draw_Bet(gamedata, form));
     }
 
     public IEnumerator TimerUpdate(GameSettings gamedata)

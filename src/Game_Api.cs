@@ -167,7 +167,7 @@ public class Game_Api : MonoBehaviour
             }
         }
     }
-    public IEnumerator Darw_Bet(GameSettings gamedata, WWWForm form)
+    public IEnumerator Draw_Bet(GameSettings gamedata, WWWForm form)
     {
         UnityWebRequest www = UnityWebRequest.Post(gamedata.all_url.drawBet_url, form);
         {
