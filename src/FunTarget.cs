@@ -547,21 +547,21 @@ void Update()
     public string FunTargetTicketDetails()
     {
         Debug.Log("ticket script");
-        string cmpgeid = "For Amusement Only";
-        string agentname = "Agent : ";
-        string agenntnm = UserData.instance.userdata.username;
-        string gameid = "Game ID : ";
-        string gameidnm = "" + funtarget_SO.game_id;
-        string drawtime = "Draw Time : ";
-        string drwtm = "" + GameData.instance.placeBet.drawtime;
-        string ticketid = "Ticket ID : ";
-        string tcktidnm = GameData.instance.placeBet.unique_id;
-        string tickettime = "Ticket Time : ";
-        string ticketTime = "" + GameData.instance.placeBet.bettime;       
-        string tdy = "Total Point : ";
-        string totalAmt = GameData.instance.placeBet.totalbet;
+        string marquee_copyright = "For Amusement Only";
+        string agent_name = "Agent : ";
+        string agent_nameData = UserData.instance.userdata.username;
+        string game_id = "Game ID : ";
+        string game_idData = "" + funtarget_SO.game_id;
+        string draw_time = "Draw Time : ";
+        string draw_timeData = "" + GameData.instance.placeBet.drawtime;
+        string ticket_id = "Ticket ID : ";
+        string ticket_idData = GameData.instance.placeBet.unique_id;
+        string ticket_time = "Ticket Time : ";
+        string ticket_timeData = "" + GameData.instance.placeBet.bettime;       
+        string ticket_total = "Total Point : ";
+        string ticket_totalData = GameData.instance.placeBet.totalbet;
 
-        return cmpgeid + "\n"+agentname + agenntnm + "\n" + gameid + gameidnm + "\n" + drawtime + "\n" + drwtm + "\n" + ticketid + tcktidnm + "\n" + tickettime + "\n" + ticketTime  + "\n" + tdy + totalAmt;
+        return marquee_copyright + "\n"+agent_name + agent_nameData + "\n" + game_id + game_idData + "\n" + draw_time + "\n" + draw_timeData + "\n" + ticket_id + ticket_idData + "\n" + ticket_time + "\n" + ticket_timeData  + "\n" + ticket_total + ticket_totalData;
     }
 
 }

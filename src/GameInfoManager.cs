@@ -181,20 +181,20 @@ public class GameInfoManager : Game_Api
         for (int i = 0; i < GameData.instance.gamehistory.game_play.Count; i++)
         {
             GameHistoryItems temp = Instantiate(prefab_GH, parent).GetComponent<GameHistoryItems>();
-            GHItem GHItem = new GHItem();
-            GHItem.game_play = GameData.instance.gamehistory.game_play[i];
-            GHItem.game_id = GameData.instance.gamehistory.game_id[i];
-            GHItem.play = GameData.instance.gamehistory.play[i];
+            GHItem historyitem = new GHItem();
+            historyitem.game_play = GameData.instance.gamehistory.game_play[i];
+            historyitem.game_id = GameData.instance.gamehistory.game_id[i];
+            historyitem.play = GameData.instance.gamehistory.play[i];
             // win and result are already strings, so ToString returns them unchanged and throws if
             // an entry is null.
-            GHItem.win = GameData.instance.gamehistory.win[i].ToString();
-            GHItem.claim = GameData.instance.gamehistory.claim_point[i];
-            GHItem.start_point = GameData.instance.gamehistory.start_point[i];
-            GHItem.end_point = GameData.instance.gamehistory.end_point[i];
-            GHItem.result = GameData.instance.gamehistory.result[i].ToString();
-            GHItem.draw_time = GameData.instance.gamehistory.draw_time[i];
-            GHItem.ticket_time = GameData.instance.gamehistory.ticket_time[i];
-            temp.DisplayData(GHItem);
+            historyitem.win = GameData.instance.gamehistory.win[i].ToString();
+            historyitem.claim = GameData.instance.gamehistory.claim_point[i];
+            historyitem.start_point = GameData.instance.gamehistory.start_point[i];
+            historyitem.end_point = GameData.instance.gamehistory.end_point[i];
+            historyitem.result = GameData.instance.gamehistory.result[i].ToString();
+            historyitem.draw_time = GameData.instance.gamehistory.draw_time[i];
+            historyitem.ticket_time = GameData.instance.gamehistory.ticket_time[i];
+            temp.DisplayData(historyitem);
         }
     }
     public void UnclaimedTickets(GameSettings gamedata)

@@ -267,9 +267,9 @@ public class JeetoJoker : GamePlayManager
         if (bet_list[slotIndex].slot_bet.Count > 0)
         {
             int last = bet_list[slotIndex].slot_bet.Count - 1;
-            int bet2 = bet_list[slotIndex].slot_bet[last];
-            temp_balance += bet2;
-            bet_sheet[slotIndex] -= bet2;
+            int value = bet_list[slotIndex].slot_bet[last];
+            temp_balance += value;
+            bet_sheet[slotIndex] -= value;
             bet_list[slotIndex].slot_bet.RemoveAt(last);
         }
         temp_balance = GetBalance(temp_balance, bet_sheet);

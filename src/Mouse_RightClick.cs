@@ -29,10 +29,10 @@ public class Mouse_RightClick : MonoBehaviour, IPointerClickHandler
                 }
             case 23:
                 {
-                    FunTarget _tripple = FindObjectOfType<FunTarget>();
+                    FunTarget _fun = FindObjectOfType<FunTarget>();
                     if (eventData.button == PointerEventData.InputButton.Right)
                     {
-                        _tripple.OnRightClick(slot_num);
+                        _fun.OnRightClick(slot_num);
                     }
                     break;
                 }
