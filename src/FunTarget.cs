@@ -135,7 +135,7 @@ void Update()
 
     void FixedUpdate()
     {
-        game_timer -= 1 * Time.deltaTime;
+        game_timer -= Time.deltaTime;
         TimeController((int)game_timer);
         RotateChip(anim_chip);
     }
@@ -305,7 +305,7 @@ void Update()
             }
             else
             {
-                slots[i].transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "" + "";
+                slots[i].transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "";
             }
         }
     }
@@ -318,7 +318,7 @@ void Update()
         }
         else
         {
-            play.text = "" + "";
+            play.text = "";
         }
         
     }
@@ -328,9 +328,9 @@ void Update()
         ClearBet(bet_sheet, bet_list);
         for (int i = 0; i < slots.Length; i++)
         {
-            slots[i].transform.GetChild(0).gameObject.GetComponent<TextMeshProUGUI>().text = "" + "";
+            slots[i].transform.GetChild(0).gameObject.GetComponent<TextMeshProUGUI>().text = "";
         }
-        play.text = "" + "";
+        play.text = "";
         temp_balance = GetBalance(temp_balance, bet_sheet);
         DisplayBalance(balance_txt, temp_balance);
         TriggerAudio(speaker, funtarget_SO.clear_click);

@@ -15,7 +15,6 @@ public class GameInfoManager : Game_Api
 {
     [Header("Info Panel Variables")]
     public TMP_InputField start_date;
-    [Header("Info Panel Variables")]
     public TMP_InputField to_date;
     public TMP_InputField manual_claim;
     public GameObject fromCalender;

@@ -159,7 +159,7 @@ public class JeetoJoker : GamePlayManager
 
     private void FixedUpdate()
     {
-        game_timer -= Time.deltaTime * 1f;
+        game_timer -= Time.deltaTime;
         TimeController((int)game_timer);
         RotateChip(anim_chip);
     }
@@ -433,7 +433,7 @@ public class JeetoJoker : GamePlayManager
         }
         else
         { 
-            play.text = "".ToString();
+            play.text = "";
         }        
     }
 
@@ -444,11 +444,11 @@ public class JeetoJoker : GamePlayManager
         GameObject[] gameObjectsWithTag = GameObject.FindGameObjectsWithTag("coin");
         foreach (GameObject obj in gameObjectsWithTag)
         {
-            obj.transform.GetChild(0).gameObject.GetComponent<TextMeshProUGUI>().text = "".ToString();
+            obj.transform.GetChild(0).gameObject.GetComponent<TextMeshProUGUI>().text = "";
             obj.SetActive(false);
         }
 
-        play.text = "".ToString();
+        play.text = "";
         temp_balance = GetBalance(temp_balance,bet_sheet);
 
         DisplayBalance(balance_txt, temp_balance);

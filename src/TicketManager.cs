@@ -95,15 +95,14 @@ public class TicketManager : MonoBehaviour
         // A page of 226.77 x 400 points is about 3.15 x 5.56 inches, and the 10-point margins
         // leave 206.77 points of width. Longer content flows onto more pages of this size.
         iTextSharp.text.Rectangle pageSize = new iTextSharp.text.Rectangle(width, height);
-        string path = tempPath;
 
 
         // FileMode.Create overwrites an earlier file for the same id. doc.Close must finish the
         // PDF before the using block disposes the stream.
-        using (var fs = new FileStream(path, FileMode.Create))
+        using (var fs = new FileStream(tempPath, FileMode.Create))
         {
             Document doc = new Document(pageSize, 10, 10, 10, 10);
-            var writer = PdfWriter.GetInstance(doc, fs);
+            PdfWriter.GetInstance(doc, fs);
             doc.Open();
 
             // Fonts
@@ -138,7 +137,7 @@ public class TicketManager : MonoBehaviour
             doc.Close();
         }
 
-        UnityEngine.Debug.Log("✅ Barcode saved to: " + path);
+        UnityEngine.Debug.Log("✅ Barcode saved to: " + tempPath);
 
         yield return null;
     }
@@ -154,12 +153,12 @@ public class TicketManager : MonoBehaviour
         string fileName = "Ticket_" + id;
 
         // Create the save dialog
-        string Path = StandaloneFileBrowser.SaveFilePanel("Save PDF", "", fileName, extensions);
+        string path = StandaloneFileBrowser.SaveFilePanel("Save PDF", "", fileName, extensions);
 
-        if (!string.IsNullOrEmpty(Path))
+        if (!string.IsNullOrEmpty(path))
         {
-            UnityEngine.Debug.LogWarning("User Saved at " + Path);
-            File.Copy(tempPath, Path, true);
+            UnityEngine.Debug.LogWarning("User Saved at " + path);
+            File.Copy(tempPath, path, true);
         }
         yield return null;
     }

@@ -127,7 +127,7 @@ public class TrippleChance : GamePlayManager {
     }
 
     void FixedUpdate() {
-        game_timer -= 1 * Time.deltaTime;
+        game_timer -= Time.deltaTime;
         TimeController((int)game_timer);
         RotateChip(anim_chip);
     }
@@ -610,7 +610,7 @@ public class TrippleChance : GamePlayManager {
         if(totalbet > 0){
             play.text = totalbet.ToString();
         }else{
-            play.text = "".ToString();
+            play.text = "";
         }
     }
 
